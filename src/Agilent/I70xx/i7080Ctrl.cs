@@ -383,7 +383,7 @@ namespace LANNOTRA
 			// tkWidth1
 			// 
 			this.tkWidth1.Location = new System.Drawing.Point(12, 157);
-			this.tkWidth1.Maximum = 65000;
+			this.tkWidth1.Maximum = 65535;
 			this.tkWidth1.Minimum = 2;
 			this.tkWidth1.Name = "tkWidth1";
 			this.tkWidth1.Size = new System.Drawing.Size(321, 15);
@@ -395,7 +395,7 @@ namespace LANNOTRA
 			// tkWidth0
 			// 
 			this.tkWidth0.Location = new System.Drawing.Point(12, 217);
-			this.tkWidth0.Maximum = 65000;
+			this.tkWidth0.Maximum = 65535;
 			this.tkWidth0.Minimum = 2;
 			this.tkWidth0.Name = "tkWidth0";
 			this.tkWidth0.Size = new System.Drawing.Size(319, 15);
