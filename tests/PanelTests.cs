@@ -81,6 +81,13 @@ namespace I7080Tests
 			Assert.Equal(35, Find<TrackBar>("tkVoltage1").Value);
 			Assert.Equal(65535, Find<TrackBar>("tkWidth1").Value);
 
+			string[] loaded = { "cboGateMode", "cboSignal0", "cboSignal1", "txtLevelV0", "txtLevelV1", "txtWidth0", "txtWidth1" };
+			string[] shown = Array.ConvertAll(loaded, Text);
+			io.address = 2;
+			panel.UpdateTT(0x50);
+			Assert.Equal(shown, Array.ConvertAll(loaded, Text));
+			Assert.True(Find<CheckBox>("ckEnableFilter").Checked);
+
 			string[] counterOnly = { "cboGateMode", "ckCh0", "ckCh1", "btnClr0", "btnClr1", "btnSetCF0", "btnSetCF1", "ckEnableFilter", "tkWidth0", "tkWidth1" };
 			panel.UpdateTT(0x51);
 			foreach(string name in counterOnly) Assert.False(Find<Control>(name).Enabled, name);
@@ -127,6 +134,11 @@ namespace I7080Tests
 			Click("btnSetCF0");
 			Assert.Equal(new uint[] { 1000, 0 }, module.preset);
 			Assert.Equal(new uint[] { 5000, 0xFFFFFFFF }, module.max);
+			Type("txtPreset0", "");
+			Type("txtMax0", "x");
+			Click("btnSetCF0");
+			Assert.Equal(new uint[] { 1000, 0 }, module.preset);
+			Assert.Equal(new uint[] { 5000, 0xFFFFFFFF }, module.max);
 		}
 
 		[Fact]
@@ -167,6 +179,10 @@ namespace I7080Tests
 			Assert.Equal(new uint[] { 500, 65535 }, module.width);
 			Assert.Equal(23, Find<TrackBar>("tkVoltage1").Value);
 			Assert.Equal("2.3", Text("txtLevelV1"));
+			Type("txtLevelV0", "");
+			Type("txtWidth1", "x");
+			Click("btnFilter");
+			Assert.Equal(new[] { "1.2", "65535" }, new[] { Text("txtLevelV0"), Text("txtWidth1") });
 
 			io.TT = 0x51;
 			panel.UpdateTT(0x51);

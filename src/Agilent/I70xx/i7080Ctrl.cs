@@ -619,7 +619,7 @@ namespace LANNOTRA
 				 short mode = 0;
 				 CmdDebug cmd = new CmdDebug("Get Counter Gate Mode");
 				 ret = CFProtocol.GetGateMode_CF(gIO, ref cmd, ref mode);
-				 cboGateMode.SelectedIndex = mode;
+				 if(ret == 0) cboGateMode.SelectedIndex = mode;
 			}
 		}
 		private void ClearCntVal(object sender, System.EventArgs e)
@@ -638,16 +638,17 @@ namespace LANNOTRA
 		private void SetCntConfig(object sender, System.EventArgs e)
 		{
 			short ret = 0;
+			uint value;
 			short chIm = short.Parse(((Button)sender).Tag.ToString());
 			
 			if(activated){
 			   if(!(gIO.TT == 0x51)){
 		            TextBox[] tb = {txtPreset0, txtPreset1};
 				    CmdDebug cmd = new CmdDebug("Set Preset Value " + chIm);
-					ret = CFProtocol.SetPresetCounterValue_CF(gIO, ref cmd, chIm, Convert.ToUInt32(tb[chIm].Text ));
+					if(uint.TryParse(tb[chIm].Text, out value)) ret = CFProtocol.SetPresetCounterValue_CF(gIO, ref cmd, chIm, value);
 					TextBox[] tbMax = {txtMax0, txtMax1};
 				    cmd = new CmdDebug("Set Max Value " + chIm);
-					ret = CFProtocol.SetMaxCounter_CF(gIO, ref cmd, chIm, Convert.ToUInt32(tbMax[chIm].Text ));
+					if(uint.TryParse(tbMax[chIm].Text, out value)) ret = CFProtocol.SetMaxCounter_CF(gIO, ref cmd, chIm, value);
 				}
 			}
 		}
@@ -762,15 +763,17 @@ namespace LANNOTRA
 
 		private void btnFilter_Click(object sender, System.EventArgs e){
 			short ret = 0;
+			float volts;
+			uint us;
 			CmdDebug cmd = new CmdDebug("Set High Level Voltage ");
-		    ret = CFProtocol.SetTriggerLevelVolt_CF(gIO, ref cmd, 1, Convert.ToSingle(txtLevelV1.Text));
+		    if(float.TryParse(txtLevelV1.Text, out volts)) ret = CFProtocol.SetTriggerLevelVolt_CF(gIO, ref cmd, 1, volts);
 			cmd = new CmdDebug("Set Low Level Voltage ");
-		    ret = CFProtocol.SetTriggerLevelVolt_CF(gIO, ref cmd, 0, Convert.ToSingle(txtLevelV0.Text));
+		    if(float.TryParse(txtLevelV0.Text, out volts)) ret = CFProtocol.SetTriggerLevelVolt_CF(gIO, ref cmd, 0, volts);
             if (!(gIO.TT == 0x51)){
 				cmd = new CmdDebug("Set Low Level Minimum Signal Width");
-				ret = CFProtocol.SetMinSignalWidth_CF(gIO, ref cmd, 0, Convert.ToUInt32(txtWidth0.Text));
+				if(uint.TryParse(txtWidth0.Text, out us)) ret = CFProtocol.SetMinSignalWidth_CF(gIO, ref cmd, 0, us);
 				cmd = new CmdDebug("Set High Level Minimum Signal Width");
-				ret = CFProtocol.SetMinSignalWidth_CF(gIO, ref cmd, 1, Convert.ToUInt32(txtWidth1.Text));
+				if(uint.TryParse(txtWidth1.Text, out us)) ret = CFProtocol.SetMinSignalWidth_CF(gIO, ref cmd, 1, us);
             }
 			this.GetFilterSettings();
 	    }
@@ -782,24 +785,32 @@ namespace LANNOTRA
 			
 			CmdDebug cmd = new CmdDebug("Get Low Level Voltage ");
 		    ret = CFProtocol.GetTriggerLevelVolt_CF(gIO, ref cmd, 0, ref lowV);
-			txtLevelV0.Text = string.Format("{0:0.0}",lowV);
-		    tkVoltage0.Value = (int)(lowV*10);
+			if(ret == 0){
+				txtLevelV0.Text = string.Format("{0:0.0}",lowV);
+			    tkVoltage0.Value = (int)(lowV*10);
+			}
 		    
 		    cmd = new CmdDebug("Get High Level Voltage ");
 		    ret = CFProtocol.GetTriggerLevelVolt_CF(gIO, ref cmd, 1, ref highV);
-			txtLevelV1.Text = string.Format("{0:0.0}",highV);
-			tkVoltage1.Value = (int)(highV*10);
+			if(ret == 0){
+				txtLevelV1.Text = string.Format("{0:0.0}",highV);
+				tkVoltage1.Value = (int)(highV*10);
+			}
 			
 		    if (!(gIO.TT == 0x51)){
 				cmd = new CmdDebug("Get Low Level Minimum Signal Width");
 				ret = CFProtocol.GetMinSignalWidth_CF(gIO, ref cmd, 0, ref lowW);
-				txtWidth0.Text = string.Format("{0}",lowW);
-				tkWidth0.Value = (int)lowW;
+				if(ret == 0){
+					txtWidth0.Text = string.Format("{0}",lowW);
+					tkWidth0.Value = (int)lowW;
+				}
 				
 				cmd = new CmdDebug("Get High Level Minimum Signal Width");
 				ret = CFProtocol.GetMinSignalWidth_CF(gIO, ref cmd, 1, ref highW);
-				txtWidth1.Text = string.Format("{0}",highW);
-				tkWidth1.Value = (int)highW;
+				if(ret == 0){
+					txtWidth1.Text = string.Format("{0}",highW);
+					tkWidth1.Value = (int)highW;
+				}
 			}
 		}
 		
@@ -820,8 +831,10 @@ namespace LANNOTRA
 			short flag = 0;
 			CmdDebug cmd = new CmdDebug("Enable Counter Filter Status");
 			ret = CFProtocol.GetFilterStatus_CF(gIO, ref cmd, ref flag);
-			if(flag == 1) ckEnableFilter.Checked = true;
-			else ckEnableFilter.Checked = false;
+			if(ret == 0){
+				if(flag == 1) ckEnableFilter.Checked = true;
+				else ckEnableFilter.Checked = false;
+			}
 		}
 		
 		private void GetInputMode(short chIndex){
@@ -831,7 +844,7 @@ namespace LANNOTRA
 			CmdDebug cmd;
 			cmd = new CmdDebug("Get Input Signal " + chIndex);
 			ret = CFProtocol.GetInputSignalMode_CF(gIO, ref cmd, chIndex, ref input);
-			switch(input)
+			if(ret == 0) switch(input)
 			{
 				case 0:
 					cbSig[0].SelectedIndex = 0;
