@@ -627,9 +627,9 @@ namespace LANNOTRA
 			if(activated){
 			    if(!(gIO.TT == 0x51)){
 				   short ret = 0;
-				   short chIm = short.Parse(((Button)sender).Tag.ToString());
-				   CmdDebug cmd = new CmdDebug("Clear Counter "+chIm);
-				   ret = CFProtocol.ClearCounter_CF(gIO, ref cmd, chIm);
+				   short chIndex = short.Parse(((Button)sender).Tag.ToString());
+				   CmdDebug cmd = new CmdDebug("Clear Counter "+chIndex);
+				   ret = CFProtocol.ClearCounter_CF(gIO, ref cmd, chIndex);
 				}
 			}	 	   
 		}
@@ -639,16 +639,16 @@ namespace LANNOTRA
 		{
 			short ret = 0;
 			uint value;
-			short chIm = short.Parse(((Button)sender).Tag.ToString());
+			short chIndex = short.Parse(((Button)sender).Tag.ToString());
 			
 			if(activated){
 			   if(!(gIO.TT == 0x51)){
 		            TextBox[] tb = {txtPreset0, txtPreset1};
-				    CmdDebug cmd = new CmdDebug("Set Preset Value " + chIm);
-					if(uint.TryParse(tb[chIm].Text, out value)) ret = CFProtocol.SetPresetCounterValue_CF(gIO, ref cmd, chIm, value);
+				    CmdDebug cmd = new CmdDebug("Set Preset Value " + chIndex);
+					if(uint.TryParse(tb[chIndex].Text, out value)) ret = CFProtocol.SetPresetCounterValue_CF(gIO, ref cmd, chIndex, value);
 					TextBox[] tbMax = {txtMax0, txtMax1};
-				    cmd = new CmdDebug("Set Max Value " + chIm);
-					if(uint.TryParse(tbMax[chIm].Text, out value)) ret = CFProtocol.SetMaxCounter_CF(gIO, ref cmd, chIm, value);
+				    cmd = new CmdDebug("Set Max Value " + chIndex);
+					if(uint.TryParse(tbMax[chIndex].Text, out value)) ret = CFProtocol.SetMaxCounter_CF(gIO, ref cmd, chIndex, value);
 				}
 			}
 		}
@@ -656,14 +656,14 @@ namespace LANNOTRA
 		private void EnableCounterStatus(object sender, EventArgs e){
 			if(activated){
 			    short ret = 0;
-			    short chIm = short.Parse(((CheckBox)sender).Tag.ToString());
+			    short chIndex = short.Parse(((CheckBox)sender).Tag.ToString());
 			    if (!(gIO.TT == 0x51)){
 				   
 					CheckBox[] chEnableFreq = {ckCh0, ckCh1};
-				    CmdDebug cmd = new CmdDebug("EnableCntStatus " + chIm);
-					if (chEnableFreq[chIm].Checked == true) ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIm, (short)1);
-					else  ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIm, (short)0);
-					if(ret == 0) this.GetCntStatus(chIm);
+				    CmdDebug cmd = new CmdDebug("EnableCntStatus " + chIndex);
+					if (chEnableFreq[chIndex].Checked == true) ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, (short)1);
+					else  ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, (short)0);
+					if(ret == 0) this.GetCntStatus(chIndex);
 				}
 			}
 		}
@@ -870,7 +870,7 @@ namespace LANNOTRA
             if(activated){
 				
 				 short ret = 0; 
-                 short chIm = short.Parse(((ComboBox)sender).Tag.ToString());
+                 short chIndex = short.Parse(((ComboBox)sender).Tag.ToString());
 				 short input = 0;
 				 CmdDebug cmd;
 				 ComboBox[] cbSig = {cboSignal0, cboSignal1};
@@ -878,9 +878,9 @@ namespace LANNOTRA
 				 else if(cbSig[0].SelectedIndex == 1 && cbSig[1].SelectedIndex == 1) input = 1;
 				 else if(cbSig[0].SelectedIndex == 0 && cbSig[1].SelectedIndex == 1) input = 2;
 				 else if(cbSig[0].SelectedIndex == 1 && cbSig[1].SelectedIndex == 0) input = 3;
-				 cmd = new CmdDebug("Set Input Signal " + chIm);
-				 ret = CFProtocol.SetInputSignalMode_CF(gIO, ref cmd, chIm, input);
-				 this.GetInputMode(chIm);
+				 cmd = new CmdDebug("Set Input Signal " + chIndex);
+				 ret = CFProtocol.SetInputSignalMode_CF(gIO, ref cmd, chIndex, input);
+				 this.GetInputMode(chIndex);
 			}
         }
 	}//End of class
