@@ -40,7 +40,7 @@ namespace LANNOTRA
 		private System.Windows.Forms.TextBox txtLevelV0;
 		private System.Windows.Forms.Label lbLoWidth;
 		private System.Windows.Forms.Label lbHiWidth;
-		private System.Windows.Forms.Label label7;
+		private System.Windows.Forms.Label lbLoLevel;
 		private System.Windows.Forms.Label lbHiLevel;
 		private System.Windows.Forms.ComboBox cboGateMode;
 		private System.Windows.Forms.Label lbGateMode;
@@ -98,7 +98,7 @@ namespace LANNOTRA
 			this.lbV0 = new System.Windows.Forms.Label();
 			this.lbLoWidth = new System.Windows.Forms.Label();
 			this.lbHiWidth = new System.Windows.Forms.Label();
-			this.label7 = new System.Windows.Forms.Label();
+			this.lbLoLevel = new System.Windows.Forms.Label();
 			this.lbHiLevel = new System.Windows.Forms.Label();
 			this.ckEnableFilter = new System.Windows.Forms.CheckBox();
 			this.btnFilter = new System.Windows.Forms.Button();
@@ -258,7 +258,7 @@ namespace LANNOTRA
 																				 this.lbV0,
 																				 this.lbLoWidth,
 																				 this.lbHiWidth,
-																				 this.label7,
+																				 this.lbLoLevel,
 																				 this.lbHiLevel,
 																				 this.ckEnableFilter,
 																				 this.btnFilter,
@@ -320,12 +320,12 @@ namespace LANNOTRA
 			this.lbHiWidth.Size = new System.Drawing.Size(204, 19);
 			this.lbHiWidth.Text = "High Level Width(2~65535us)";
 			// 
-			// label7
+			// lbLoLevel
 			// 
-			this.label7.Location = new System.Drawing.Point(20, 79);
-			this.label7.Name = "label7";
-			this.label7.Size = new System.Drawing.Size(178, 21);
-			this.label7.Text = "Low Level Voltage (0 ~5V)";
+			this.lbLoLevel.Location = new System.Drawing.Point(20, 79);
+			this.lbLoLevel.Name = "lbLoLevel";
+			this.lbLoLevel.Size = new System.Drawing.Size(178, 21);
+			this.lbLoLevel.Text = "Low Level Voltage (0 ~5V)";
 			// 
 			// lbHiLevel
 			// 
