@@ -593,7 +593,7 @@ namespace LANNOTRA
 				ret = 0;
 				data = 0;
 				cmd = new CmdDebug("Read Counter Frequency " + i);
-				ret = CFProtocol.GetCounter_Freq_CF(gIO, ref cmd, i , (short)2 ,ref data);
+				ret = CFProtocol.GetCounter_Freq_CF(gIO, ref cmd, i , 2 ,ref data);
 				if(ret == 0){
 					tb[i].Text = string.Format("{0:X8}", data);
 				}	
@@ -661,8 +661,8 @@ namespace LANNOTRA
 				   
 					CheckBox[] chEnableFreq = {ckCh0, ckCh1};
 				    CmdDebug cmd = new CmdDebug("EnableCntStatus " + chIndex);
-					if (chEnableFreq[chIndex].Checked == true) ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, (short)1);
-					else  ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, (short)0);
+					if (chEnableFreq[chIndex].Checked == true) ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, 1);
+					else  ret = CFProtocol.SetCounterStatus_CF(gIO, ref cmd, chIndex, 0);
 					if(ret == 0) this.GetCntStatus(chIndex);
 				}
 			}
